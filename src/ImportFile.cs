@@ -21,7 +21,7 @@ public class ImportFile : MonoBehaviour {
 	public void Start (){
 		myself = this;
 		string[] args = System.Environment.GetCommandLineArgs ();
-		if (args.Length > 0) {
+		if (args.Length > 1) {
 			screenInfo = "Received information in command line: ";
 			foreach (string s in args) {
 				screenInfo += System.Environment.NewLine + s;
