@@ -34,7 +34,8 @@ public class PointControl : MonoBehaviour {
 						noGood = true;
 				}
 			}
-			if(myPoints[pI])
+			// Unconfigured points (id 0, from blank lines) keep no slot.
+			if(myPoints[pI] && myPointScripts[pI].id > 0)
 				newPoints[myPointScripts[pI].id - 1] = myPoints[pI];
 		}
 		myPoints = newPoints;
@@ -133,10 +134,9 @@ public class PointControl : MonoBehaviour {
 	}
 	
 	public void ImportPoints (string startString){
-		// Splits on the first character of NewLine only, so on Windows each line except the last
-		// keeps a trailing carriage return. Every field has its first and last character stripped
-		// either way.
-		myStringPoints = startString.Split(System.Environment.NewLine[0]);
+		// Splits on line feeds after dropping the carriage return of Windows line endings. Every
+		// field has its first and last character stripped.
+		myStringPoints = startString.Replace("\r\n", "\n").Split('\n');
 		myPointScripts = new Point[myStringPoints.Length];
 		myPoints = new Transform[myStringPoints.Length];
 		for(int myI = 0;myI < myStringPoints.Length;myI++){
@@ -144,7 +144,7 @@ public class PointControl : MonoBehaviour {
 			myPointScripts[myI] = myPoints[myI].gameObject.GetComponent("Point") as Point;
 			string[] sA = myStringPoints[myI].Split(',');
 			for(int cI = 0;cI < sA.Length;cI++){
-				if(sA[cI].Length > 0){
+				if(sA[cI].Length > 1){
 				sA[cI] = sA[cI].Substring(1, sA[cI].Length - 1);
 				sA[cI] = sA[cI].Substring(0, sA[cI].Length - 1);
 				}

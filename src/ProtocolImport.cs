@@ -16,7 +16,7 @@ public class ProtocolImport : MonoBehaviour {
 	}
 	
 	public void ImportProtocols (string startString){
-		string[] sA = startString.Split(System.Environment.NewLine[0]);
+		string[] sA = startString.Replace("\r\n", "\n").Split('\n');
 		int pI;
 		// Creates one protocol object for each preset slot in myProtocolScripts. myProtocols must
 		// be at least that long.
@@ -27,7 +27,7 @@ public class ProtocolImport : MonoBehaviour {
 		for(pI = 0;pI < sA.Length;pI++){
 			string[] sB = sA[pI].Split(',');
 			for(int cI = 0;cI < sB.Length;cI++){
-				if(sB[cI].Length > 0){
+				if(sB[cI].Length > 1){
 				sB[cI] = sB[cI].Substring(1, sB[cI].Length - 1);
 				sB[cI] = sB[cI].Substring(0, sB[cI].Length - 1);
 				}
@@ -41,15 +41,15 @@ public class ProtocolImport : MonoBehaviour {
 			}
 			// Parents only the objects created above, since there may be more data lines than
 			// protocols.
-			if(pI < myProtocols.Length)
+			if(pI < myProtocolScripts.Length)
 				myProtocols[pI].parent = this.transform;
 		}
 		pI = 0;
-		sA = myNames.text.Split(System.Environment.NewLine[0]);
+		sA = myNames.text.Replace("\r\n", "\n").Split('\n');
 		for(;pI < sA.Length;pI++){
 			string[] sB = sA[pI].Split(',');
 			for(int cI = 0;cI < sB.Length;cI++){
-				if(sB[cI].Length > 0){
+				if(sB[cI].Length > 1){
 				sB[cI] = sB[cI].Substring(1, sB[cI].Length - 1);
 				sB[cI] = sB[cI].Substring(0, sB[cI].Length - 1);
 				}

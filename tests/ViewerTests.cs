@@ -122,6 +122,8 @@ public class ViewerTests {
 	
 	[Fact]
 	public void BuildsPointsFromTheDataOrderedById (){
+		// Windows line endings, a stray single-space line and a final newline.
+		master.ImportPoints (File.ReadAllText (Example.Data ("points.txt")).Replace ("\n", "\r\n") + "\r\n \r\n");
 		Assert.Equal (6, master.myPointScripts[4].id);
 		Engine.Frame ();
 		Assert.Equal (1, Script (1).transform.position.x);
@@ -135,6 +137,10 @@ public class ViewerTests {
 	
 	[Fact]
 	public void BuildsChartsAndProtocols (){
+		// Charts with Windows line endings and a single-space line; one protocol slot more than protocols.
+		master.myCharts.myText = new TextAsset (File.ReadAllText (Example.Data ("charts.txt")).Replace ("\n", "\r\n") + " ");
+		master.myCharts.myNames = new TextAsset (File.ReadAllText (Example.Data ("charts-names.txt")).Replace ("\n", "\r\n"));
+		master.myProtocols.myProtocols = new Transform[3];
 		StartEmpty ();
 		Assert.Equal ("Hands", master.myCharts.myCharts[1].name);
 		Assert.Equal (new[]{2, 3}, master.myCharts.myChartScripts[1].myPoints);
