@@ -43,8 +43,7 @@ public class Point : MonoBehaviour {
 		id = newID;
 	}
 	public void TurnOn (){
-		Color showCol = new Color();
-		showCol = Color.blue;
+		Color showCol = Color.blue;
 		showCol.r = .1f;
 		showCol.g = .1f;
 		showCol.b = 1f;
@@ -97,22 +96,22 @@ public class Point : MonoBehaviour {
 		if(clicked){
 			// Red marks a selected point. A click toggles between red and oldColor on the point,
 			// its children and its label.
-			bool okayGo = false;
+			bool selected = false;
 			if(renderer.material.color == Color.red)
-				okayGo = true;
-			if(!okayGo){
+				selected = true;
+			if(!selected){
 				renderer.material.color = Color.red;
 				foreach(Transform colorKids in transform){
 			 		colorKids.renderer.material.color = Color.red;
 				}
-				((TextMesh)myTextObject.gameObject.GetComponent(typeof(TextMesh))).renderer.material.color = Color.red;
+				myTextObject.gameObject.GetComponent(typeof(TextMesh)).renderer.material.color = Color.red;
 				return true;
 			}else{
 				renderer.material.color = oldColor;
 				foreach(Transform colorKids in transform){
 					colorKids.renderer.material.color = oldColor;
 				}
-				((TextMesh)myTextObject.gameObject.GetComponent(typeof(TextMesh))).renderer.material.color = oldColor;
+				myTextObject.gameObject.GetComponent(typeof(TextMesh)).renderer.material.color = oldColor;
 				return false;
 			}
 		}else{
@@ -123,7 +122,7 @@ public class Point : MonoBehaviour {
 				foreach(Transform colorKids in transform){
 					colorKids.renderer.material.color = oldColor;
 				}
-				((TextMesh)myTextObject.gameObject.GetComponent(typeof(TextMesh))).renderer.material.color = oldColor;
+				myTextObject.gameObject.GetComponent(typeof(TextMesh)).renderer.material.color = oldColor;
 			}
 			return false;
 		}

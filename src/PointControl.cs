@@ -99,11 +99,11 @@ public class PointControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// If pointBool is true the optional style runs as a coroutine. The label is assigned below
+	/// If optional is true the optional style runs as a coroutine. The label is assigned below
 	/// within the same frame, before the coroutine resumes and colours it.
 	/// </summary>
-	public void EnablePointOptional (int pointOn, bool pointBool){
-		if(!pointBool)
+	public void EnablePointOptional (int pointOn, bool optional){
+		if(!optional)
 			myPointScripts[pointOn].TurnOn();
 		else
 			myPointScripts[pointOn].StartCoroutine(myPointScripts[pointOn].TurnOnOptional());
@@ -115,12 +115,12 @@ public class PointControl : MonoBehaviour {
 		myPointScripts[pointOn].myTextObject = newText;
 	}
 	
-	public void EnablePointsOptional (int[] pointsOn, bool[] pointsBool){
+	public void EnablePointsOptional (int[] pointsOn, bool[] optional){
 		int myC = 0;
 		foreach(int newOne in pointsOn){
-			// pointsBool must be at least as long as pointsOn because it is indexed in step with
+			// optional must be at least as long as pointsOn because it is indexed in step with
 			// it.
-			if(!pointsBool[myC])
+			if(!optional[myC])
 				myPointScripts[newOne].TurnOn();
 			else
 				myPointScripts[newOne].StartCoroutine(myPointScripts[newOne].TurnOnOptional());
