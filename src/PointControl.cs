@@ -26,14 +26,6 @@ public class PointControl : MonoBehaviour {
 		//Let's fix my names
 		Transform[] newPoints = new Transform[myPoints.Length];
 		for(int pI = 0;pI < myPoints.Length;pI++){
-			bool noGood = false;
-			for(int oI = 0;oI < myPoints.Length;oI++){
-				// noGood is computed but never read; the reordering below does not depend on it.
-				if(myPoints[oI] && myPointScripts[pI])
-					if(myPointScripts[pI].myName == myPoints[oI].name){
-						noGood = true;
-				}
-			}
 			// Unconfigured points (id 0, from blank lines) keep no slot.
 			if(myPoints[pI] && myPointScripts[pI].id > 0)
 				newPoints[myPointScripts[pI].id - 1] = myPoints[pI];
