@@ -104,14 +104,14 @@ public class Point : MonoBehaviour {
 				foreach(Transform colorKids in transform){
 			 		colorKids.renderer.material.color = Color.red;
 				}
-				myTextObject.gameObject.GetComponent(typeof(TextMesh)).renderer.material.color = Color.red;
+				myTextObject.renderer.material.color = Color.red;
 				return true;
 			}else{
 				renderer.material.color = oldColor;
 				foreach(Transform colorKids in transform){
 					colorKids.renderer.material.color = oldColor;
 				}
-				myTextObject.gameObject.GetComponent(typeof(TextMesh)).renderer.material.color = oldColor;
+				myTextObject.renderer.material.color = oldColor;
 				return false;
 			}
 		}else{
@@ -122,7 +122,7 @@ public class Point : MonoBehaviour {
 				foreach(Transform colorKids in transform){
 					colorKids.renderer.material.color = oldColor;
 				}
-				myTextObject.gameObject.GetComponent(typeof(TextMesh)).renderer.material.color = oldColor;
+				myTextObject.renderer.material.color = oldColor;
 			}
 			return false;
 		}
